@@ -5,6 +5,7 @@ using LogicNP.EZShellExtensions;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
+using DaldeLor.Helper;
 
 namespace DaldeLor.ShellExtensions
 {

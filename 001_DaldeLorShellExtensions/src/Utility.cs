@@ -6,10 +6,11 @@ using System.Linq;
 using System.Security.Principal;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using DaldeLor.ShellExtensions;
 
-namespace DaldeLor.ShellExtensions
+namespace DaldeLor.Helper
 {
-    public static class Utility
+    public static partial class Utility
     {
         public static string GetTempLocalApplicationPath()
         {
@@ -186,7 +187,7 @@ namespace DaldeLor.ShellExtensions
             "DaldeLor.WPF.exe");
         }
 
-        private static string GetInstallPath()
+        internal static string GetInstallPath()
         {
             string result = String.Empty;
 

@@ -21,7 +21,7 @@ namespace DaldeLor.WPF
             usageBuilder.BeginSection("Usage");
             // The usage line is fixed text; only the Options section is generated from the parser,
             // so this line must be kept in step by hand.
-            usageBuilder.AddParagraph("mAudio.exe [-show-only] [-no-startup-window] [-o outputPreset] input[...]");
+            usageBuilder.AddParagraph("DaldeLor.WPF.exe [-f file|folder|list.mpl ...] [-w folder ...] [-i] [-s] [-?]");
             usageBuilder.EndSection();
 
             // Setup options
@@ -32,7 +32,7 @@ namespace DaldeLor.WPF
             // Generate HTML
             using (var s = new MemoryStream())
             {
-                usageBuilder.ToHtml(s, OptStyle.Unix, null, true, "mAudio.exe --help");
+                usageBuilder.ToHtml(s, OptStyle.Unix, null, true, "DaldeLor.WPF.exe --help");
                 // Disposing the reader also disposes the MemoryStream; the outer using then
                 // disposes it again, which MemoryStream tolerates.
                 using (var reader = new StreamReader(s))

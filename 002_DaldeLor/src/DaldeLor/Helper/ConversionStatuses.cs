@@ -1,0 +1,11 @@
+namespace DaldeLor.Helper
+{
+    public enum ConversionStatuses
+    {
+        Queued,
+        Converting,
+        Completed,
+        Failed,
+        Cancelling
+    }
+}

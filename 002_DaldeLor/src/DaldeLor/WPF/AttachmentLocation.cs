@@ -1,0 +1,8 @@
+namespace DaldeLor.WPF
+{
+    public enum AttachmentLocation
+    {
+        Attachment,
+        Inline
+    }
+}

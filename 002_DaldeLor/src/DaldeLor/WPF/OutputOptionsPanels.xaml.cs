@@ -1,0 +1,78 @@
+using System.Windows.Controls;
+
+namespace DaldeLor.WPF
+{
+    // The first commit names no option for these six encoders, so their panels hold none and
+    // their SaveSettings store nothing.
+    public sealed partial class OutputOptionsFLAC : UserControl
+    {
+        public OutputOptionsFLAC()
+        {
+            InitializeComponent();
+        }
+
+        public void SaveSettings()
+        {
+        }
+    }
+
+    public sealed partial class OutputOptionsLAME : UserControl
+    {
+        public OutputOptionsLAME()
+        {
+            InitializeComponent();
+        }
+
+        public void SaveSettings()
+        {
+        }
+    }
+
+    public sealed partial class OutputOptionsMPC : UserControl
+    {
+        public OutputOptionsMPC()
+        {
+            InitializeComponent();
+        }
+
+        public void SaveSettings()
+        {
+        }
+    }
+
+    public sealed partial class OutputOptionsOGG : UserControl
+    {
+        public OutputOptionsOGG()
+        {
+            InitializeComponent();
+        }
+
+        public void SaveSettings()
+        {
+        }
+    }
+
+    public sealed partial class OutputOptionsWAV : UserControl
+    {
+        public OutputOptionsWAV()
+        {
+            InitializeComponent();
+        }
+
+        public void SaveSettings()
+        {
+        }
+    }
+
+    public sealed partial class OutputOptionsWavPack : UserControl
+    {
+        public OutputOptionsWavPack()
+        {
+            InitializeComponent();
+        }
+
+        public void SaveSettings()
+        {
+        }
+    }
+}
