@@ -20,10 +20,10 @@ public class OSInfo
     if (!is64bitOS)
     {
         // Second check: a loaded assembly from the framework64 folder means this process itself is
-        // 64-bit.
+        // 64-bit. A dynamic assembly has no location to read.
         foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
         {
-            if (asm.Location.ToLower().Contains("framework64"))
+            if (!asm.IsDynamic && asm.Location.ToLower().Contains("framework64"))
             {
                 is64bitOS = true;
                 break;

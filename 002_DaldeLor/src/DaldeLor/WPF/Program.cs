@@ -25,6 +25,7 @@ namespace DaldeLor.WPF
         public static int Main(string[] args)
         {
             Utility.LoggingEnabled = Settings.Default.LoggingEnabled;
+            Utility.LogInfo("Started with: " + string.Join(" ", args));
 
             var arguments = new Arguments();
             var parser = new Parser(arguments);
@@ -62,7 +63,7 @@ namespace DaldeLor.WPF
         /// A .mpl entry gives the files of its list, a folder its files of the supported types
         /// less those excluded in the settings, and a file itself.
         /// </summary>
-        private static IEnumerable<string> GetFilesToConvert(string entry)
+        internal static IEnumerable<string> GetFilesToConvert(string entry)
         {
             if (string.Equals(Path.GetExtension(entry), ".mpl", StringComparison.OrdinalIgnoreCase))
                 return Utility.ToConvertLoadFilesFromXML(entry);
