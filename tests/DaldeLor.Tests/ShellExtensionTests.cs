@@ -33,7 +33,14 @@ namespace DaldeLor.Tests
             string list = new DirectoryInfo(ShellUtility.GetTempLocalApplicationPath()).GetFiles("*.mpl")
                 .Where(f => f.LastWriteTime >= before).OrderBy(f => f.LastWriteTime).Last().FullName;
             Assert.Equal(new[] { first, second }, ShellUtility.ToConvertLoadFilesFromXML(list));
-            Assert.True(TestLog.WaitFor("Started with: -f " + list, 60), "DaldeLor.WPF.exe was not started with the list");
+            // The started program opens the listed files, or stops at the trial limit.
+            string started = "Started with: -f " + list;
+            Assert.True(TestLog.WaitFor(log => log.Contains(started), 60), "DaldeLor.WPF.exe was not started with the list");
+            Assert.True(TestLog.WaitFor(log =>
+            {
+                string run = log.Substring(log.IndexOf(started));
+                return run.Contains("Converting " + second) || run.Contains("Trial limit reached");
+            }, 60));
         }
 
         [Fact]

@@ -20,14 +20,14 @@ namespace DaldeLor.Tests
         }
 
         /// <summary>
-        /// Waits for a line that another process writes.
+        /// Waits for what another process writes.
         /// </summary>
-        public static bool WaitFor(string text, int seconds)
+        public static bool WaitFor(Func<string, bool> written, int seconds)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
             while (DateTime.Now < end)
             {
-                if (Read().Contains(text))
+                if (written(Read()))
                     return true;
                 Thread.Sleep(200);
             }

@@ -29,7 +29,6 @@ namespace DaldeLor.WPF
         public MessageBoxWPFCore(string caption, string message, MessageBoxButtonsWPF buttons, MessageBoxIconWPF icon, double timeout)
         {
             InitializeComponent();
-            Owner = UtilityWPF.A();
             Title = caption;
             messageText.Text = message;
             bool yesNo = buttons == MessageBoxButtonsWPF.YesNo;

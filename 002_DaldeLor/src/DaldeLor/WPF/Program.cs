@@ -137,6 +137,7 @@ namespace DaldeLor.WPF
             if (trialLimitReached)
                 ShowTrial();
             var options = new Options();
+            app.MainWindow = options;
             if (arguments.ShowAudioDeviceWindow)
                 options.soundcardTab.IsSelected = true;
             options.ShowDialog();
