@@ -5,7 +5,6 @@ namespace WMPLib
 	public enum WMPOpenState
 	{
 		wmposUndefined = 0,
-		wmposMediaChanging = 8,
 		wmposMediaOpening = 12,
 		wmposMediaOpen = 13,
 		wmposOpeningUnknownURL = 21,
@@ -15,8 +14,6 @@ namespace WMPLib
 	{
 		wmppsUndefined = 0,
 		wmppsStopped = 1,
-		wmppsPaused = 2,
-		wmppsPlaying = 3,
 		wmppsReady = 10,
 	}
 
