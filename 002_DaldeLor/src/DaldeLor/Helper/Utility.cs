@@ -52,7 +52,7 @@ namespace DaldeLor.Helper
         }
 
         /// <summary>
-        /// The conversions used in the trial; the start adds one for each file it opens.
+        /// The conversions used in the trial.
         /// </summary>
         public static int TrialConversionsUsed
         {
@@ -63,12 +63,16 @@ namespace DaldeLor.Helper
                     return Convert.ToInt32(key.GetValue("Conversions", 0));
                 }
             }
-            set
+        }
+
+        /// <summary>
+        /// Counts one conversion; the start adds one for each file it opens.
+        /// </summary>
+        public static void AddTrialConversion()
+        {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(TrialKeyPath))
             {
-                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(TrialKeyPath))
-                {
-                    key.SetValue("Conversions", value);
-                }
+                key.SetValue("Conversions", Convert.ToInt32(key.GetValue("Conversions", 0)) + 1);
             }
         }
 

@@ -95,7 +95,7 @@ namespace DaldeLor.WPF
                     }
                     Utility.LogInfo("Converting " + file);
                     player.ConvertAudioFile(file);
-                    Utility.TrialConversionsUsed++;
+                    Utility.AddTrialConversion();
                 }
             }
             return true;
