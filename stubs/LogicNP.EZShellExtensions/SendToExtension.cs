@@ -60,7 +60,7 @@ namespace LogicNP.EZShellExtensions
             return OnDragDrop(new DragDropEventArgs());
         }
 
-        public static string GetClassKeyPath(Type t)
+        private static string GetClassKeyPath(Type t)
         {
             return @"Software\Classes\CLSID\" + t.GUID.ToString("B").ToUpperInvariant();
         }

@@ -2,7 +2,6 @@ using System;
 using System.Net.Mail;
 using System.Reflection;
 using System.Text;
-using DaldeLor.ShellExtensions;
 
 namespace DaldeLor.Helper
 {
@@ -19,7 +18,7 @@ namespace DaldeLor.Helper
             report.AppendLine("Program: " + name.Name + " " + name.Version);
             report.AppendLine("Method: " + methodName);
             report.AppendLine("Time since start: " + (DateTime.Now - startupTime));
-            report.AppendLine("OS: " + Environment.OSVersion + (OSInfo.Is64BitOS() ? " (64-bit)" : " (32-bit)"));
+            report.AppendLine("OS: " + Utility.GetOSDescription());
             for (Exception current = ex; current != null; current = current.InnerException)
             {
                 report.AppendLine();

@@ -72,7 +72,7 @@ namespace DaldeLor.Helper
         {
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(TrialKeyPath))
             {
-                key.SetValue("Conversions", Convert.ToInt32(key.GetValue("Conversions", 0)) + 1);
+                key.SetValue("Conversions", TrialConversionsUsed + 1);
             }
         }
 
@@ -230,11 +230,21 @@ namespace DaldeLor.Helper
         public static string GetSystemInfo()
         {
             var info = new StringBuilder();
-            info.AppendLine("OS: " + Environment.OSVersion + (OSInfo.Is64BitOS() ? " (64-bit)" : " (32-bit)"));
-            info.AppendLine("Processor: " + Environment.GetEnvironmentVariable("PROCESSOR_IDENTIFIER") + " x" + Environment.ProcessorCount);
+            info.AppendLine("OS: " + GetOSDescription());
+            info.AppendLine("Processor: " + GetProcessorDescription());
             info.AppendLine("Memory: " + new Microsoft.VisualBasic.Devices.ComputerInfo().TotalPhysicalMemory / (1024 * 1024) + " MB");
             info.Append("Runtime: " + Environment.Version);
             return info.ToString();
+        }
+
+        internal static string GetOSDescription()
+        {
+            return Environment.OSVersion + (OSInfo.Is64BitOS() ? " (64-bit)" : " (32-bit)");
+        }
+
+        internal static string GetProcessorDescription()
+        {
+            return Environment.GetEnvironmentVariable("PROCESSOR_IDENTIFIER") + " x" + Environment.ProcessorCount;
         }
 
         /// <summary>

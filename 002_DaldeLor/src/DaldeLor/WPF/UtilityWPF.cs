@@ -111,7 +111,7 @@ namespace DaldeLor.WPF
                 watch.Stop();
                 GC.KeepAlive(value);
                 Settings.Default.CPUSpeed = Math.Round(CPUTestSteps / Math.Max(1.0, watch.Elapsed.TotalMilliseconds * 1000.0), 1);
-                Settings.Default.ProcessorInformation = Environment.GetEnvironmentVariable("PROCESSOR_IDENTIFIER") + " x" + Environment.ProcessorCount;
+                Settings.Default.ProcessorInformation = Utility.GetProcessorDescription();
                 if (saveSettings)
                     Settings.Default.Save();
             }
