@@ -3,7 +3,9 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using System.Xml;
 using DaldeLor.Helper;
+using DaldeLor.WPF;
 using DaldeLor.WPF.Properties;
 using Xunit;
 
@@ -57,6 +59,27 @@ namespace DaldeLor.Tests
             Assert.Equal(Path.Combine("out", "07 - Band - Tune"), file.GetOutputFilename(choices, "out", " - ", false, false));
             Assert.Equal(Path.Combine("out", "Song"), file.GetOutputFilename(choices, "out", " - ", true, false));
             Assert.Equal(Path.Combine("music", "in", "Band_Song"), file.GetOutputFilename(new ArrayList { "Artist", "Filename" }, "out", "_", false, true));
+        }
+
+        [Fact]
+        public void TheDefaultPatternNamesTheSampleArtistThenTitleAndAnEmptiedOneStaysEmpty()
+        {
+            ArrayList saved = Settings.Default.FilenameOutput;
+            try
+            {
+                Settings.Default.FilenameOutput = null;
+                UtilityWPF.SetDefaultSettings();
+                string separator = XmlConvert.DecodeName(Settings.Default.FilenameOutputSeparator);
+                Assert.Equal(Path.Combine("out", "Artist - Title"), Utility.GetAudioFileForNaming().GetOutputFilename(Settings.Default.FilenameOutput, "out", separator, false, false));
+
+                Settings.Default.FilenameOutput = new ArrayList();
+                UtilityWPF.SetDefaultSettings();
+                Assert.Empty(Settings.Default.FilenameOutput);
+            }
+            finally
+            {
+                Settings.Default.FilenameOutput = saved;
+            }
         }
 
         [Fact]

@@ -66,13 +66,15 @@ namespace DaldeLor.Helper
         }
 
         /// <summary>
-        /// Counts one conversion; the start adds one for each file it opens.
+        /// Counts one conversion; the start adds one for each file it opens. The count is read
+        /// through the key that writes it: a second handle on the key, disposed while this one is
+        /// open, leaves this one unusable under Mono.
         /// </summary>
         public static void AddTrialConversion()
         {
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(TrialKeyPath))
             {
-                key.SetValue("Conversions", TrialConversionsUsed + 1);
+                key.SetValue("Conversions", Convert.ToInt32(key.GetValue("Conversions", 0)) + 1);
             }
         }
 

@@ -79,7 +79,7 @@ namespace DaldeLor.WPF
 		{
 			if (autoToolTip == null)
 			{
-				var field = typeof(Slider).GetField("_thumbToolTip", (BindingFlags.Instance | BindingFlags.NonPublic));
+				var field = typeof(Slider).GetField("_autoToolTip", (BindingFlags.Instance | BindingFlags.NonPublic));
 				autoToolTip = field.GetValue(this) as ToolTip;
 			}
 			return autoToolTip;

@@ -734,6 +734,11 @@ namespace DaldeLor.WPF
             // On the first call the argument is ignored and the saved AudioVideoOrBoth setting
             // decides which boxes are disabled.
             SetExcludedFiletypeCheckboxes(AudioVideoOrBoth.AudioAndVideo);
+            // The radios can't be bound to AudioVideoOrBoth, so the saved value checks its radio.
+            if (Settings.Default.AudioVideoOrBoth == AudioVideoOrBoth.AudioOnly)
+                this.audioOnlyRadioChoice.IsChecked = true;
+            else
+                this.audioAndVideoRadio.IsChecked = true;
 
             // The header names MVC when the virtual cable reports as installed, and WDM Cable
             // otherwise.

@@ -136,11 +136,17 @@ namespace DaldeLor.WPF
             UtilityWPF.SetDefaultSettings();
             if (trialLimitReached)
                 ShowTrial();
-            var options = new Options();
-            app.MainWindow = options;
-            if (arguments.ShowAudioDeviceWindow)
-                options.soundcardTab.IsSelected = true;
-            options.ShowDialog();
+            // Restore Defaults closes the window; a new one shows the restored settings.
+            Options options;
+            do
+            {
+                options = new Options();
+                app.MainWindow = options;
+                if (arguments.ShowAudioDeviceWindow)
+                    options.soundcardTab.IsSelected = true;
+                options.ShowDialog();
+            }
+            while (options.RestoredDefaults);
         }
     }
 }

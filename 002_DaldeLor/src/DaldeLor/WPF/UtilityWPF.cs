@@ -52,7 +52,8 @@ namespace DaldeLor.WPF
 
         /// <summary>
         /// Fills the machine-dependent settings left empty: the output and move-to folders and the
-        /// lists.
+        /// lists. The filename pattern defaults to Artist then Title; a list the user emptied is
+        /// kept empty.
         /// </summary>
         public static void SetDefaultSettings()
         {
@@ -64,7 +65,7 @@ namespace DaldeLor.WPF
             if (Settings.Default.ExcludedFiletypes == null)
                 Settings.Default.ExcludedFiletypes = new ArrayList();
             if (Settings.Default.FilenameOutput == null)
-                Settings.Default.FilenameOutput = new ArrayList();
+                Settings.Default.FilenameOutput = new ArrayList { "Artist", "Title" };
             if (Settings.Default.ChooseWatchFolders == null)
                 Settings.Default.ChooseWatchFolders = new ArrayList();
         }
