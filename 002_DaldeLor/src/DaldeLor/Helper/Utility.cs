@@ -60,9 +60,14 @@ namespace DaldeLor.Helper
             {
                 using (RegistryKey key = Registry.CurrentUser.CreateSubKey(TrialKeyPath))
                 {
-                    return Convert.ToInt32(key.GetValue("Conversions", 0));
+                    return GetTrialConversionsUsed(key);
                 }
             }
+        }
+
+        private static int GetTrialConversionsUsed(RegistryKey key)
+        {
+            return Convert.ToInt32(key.GetValue("Conversions", 0));
         }
 
         /// <summary>
@@ -74,7 +79,7 @@ namespace DaldeLor.Helper
         {
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(TrialKeyPath))
             {
-                key.SetValue("Conversions", Convert.ToInt32(key.GetValue("Conversions", 0)) + 1);
+                key.SetValue("Conversions", GetTrialConversionsUsed(key) + 1);
             }
         }
 
