@@ -217,6 +217,10 @@ namespace DaldeLor.Helper
 						{
 							result = rk.GetValue("Install_Dir").ToString();
 						}
+						finally
+						{
+							rk.Close();
+						}
 					}
 					else
 					{

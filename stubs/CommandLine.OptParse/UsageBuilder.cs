@@ -43,7 +43,7 @@ namespace CommandLine.OptParse
         }
 
         /// <summary>
-        /// Writes a UTF-8 HTML page to the stream, leaving it open with its position at 0.
+        /// Writes a UTF-8 HTML page to the stream, leaving it open with its position after the page.
         /// </summary>
         public void ToHtml(Stream stream, OptStyle style, string cssStyleSheet, bool includeDefaultStyle, string title)
         {
@@ -88,7 +88,6 @@ namespace CommandLine.OptParse
                 w.WriteLine("</body>");
                 w.WriteLine("</html>");
             }
-            stream.Position = 0;
         }
 
         private static void WriteOptions(TextWriter w, IEnumerable<Parser.Option> options)

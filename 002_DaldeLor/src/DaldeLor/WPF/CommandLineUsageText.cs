@@ -33,6 +33,8 @@ namespace DaldeLor.WPF
             using (var s = new MemoryStream())
             {
                 usageBuilder.ToHtml(s, OptStyle.Unix, null, true, "DaldeLor.WPF.exe --help");
+                // The page ends where the writing stopped, so the reader starts from the beginning.
+                s.Position = 0;
                 // Disposing the reader also disposes the MemoryStream; the outer using then
                 // disposes it again, which MemoryStream tolerates.
                 using (var reader = new StreamReader(s))

@@ -256,7 +256,8 @@ namespace DaldeLor.WPF
             this.parentHeight = parentWindow.ActualHeight - parentContent.ActualHeight - this.windowBorderMargin;
 
             // While maximized, Window.Left and Top hold the restored position. The origin is
-            // therefore taken from the screen containing that point.
+            // therefore taken from the screen containing that point. Window positions are in WPF
+            // units and screens in device pixels, so both are converted with the window's scaling.
             if (parentWindow.WindowState != WindowState.Maximized)
             {
                 transparentInputWindow.Left = parentWindow.Left + layoutSlot.Left + parentWindow.borderMainBorder.Margin.Left;
@@ -264,12 +265,15 @@ namespace DaldeLor.WPF
             }
             else
             {
-                var ptScreen = System.Windows.Forms.Screen.FromPoint(new System.Drawing.Point((int)parentWindow.Left, (int)parentWindow.Top));
+                CompositionTarget target = PresentationSource.FromVisual(parentWindow).CompositionTarget;
+                Point restored = target.TransformToDevice.Transform(new Point(parentWindow.Left, parentWindow.Top));
+                var ptScreen = System.Windows.Forms.Screen.FromPoint(new System.Drawing.Point((int)restored.X, (int)restored.Y));
 
                 if (ptScreen != null)
                 {
-                    transparentInputWindow.Left = ptScreen.Bounds.Left + layoutSlot.Left + parentWindow.borderMainBorder.Margin.Left;
-                    transparentInputWindow.Top = ptScreen.Bounds.Top + layoutSlot.Top + parentHeight;
+                    Point screenOrigin = target.TransformFromDevice.Transform(new Point(ptScreen.Bounds.Left, ptScreen.Bounds.Top));
+                    transparentInputWindow.Left = screenOrigin.X + layoutSlot.Left + parentWindow.borderMainBorder.Margin.Left;
+                    transparentInputWindow.Top = screenOrigin.Y + layoutSlot.Top + parentHeight;
                 }
                 else
                 {

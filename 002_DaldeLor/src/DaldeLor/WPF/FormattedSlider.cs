@@ -59,8 +59,9 @@ namespace DaldeLor.WPF
 
 		private void FormatAutoToolTipContent()
 		{
-			// A null or empty format leaves the tooltip content as the base slider sets it.
-			if (!string.IsNullOrEmpty(AutoToolTipFormat))
+			// A null or empty format leaves the tooltip content as the base slider sets it. With
+			// AutoToolTipPlacement None the base slider creates no tooltip, so there is none to format.
+			if (!string.IsNullOrEmpty(AutoToolTipFormat) && AutoToolTipPlacement != AutoToolTipPlacement.None)
 			{
 				// Value 0.256 with format "{0}%" gives "26%". Midpoints round to even, so 0.125
 				// gives "12%".

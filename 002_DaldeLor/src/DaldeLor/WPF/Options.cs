@@ -78,7 +78,9 @@ namespace DaldeLor.WPF
 		private void Window_Loaded(object sender, RoutedEventArgs e)
 		{
 			// Subscribes to the static Settings.Default, so the handler runs for every setting
-			// change made while the subscription lasts.
+			// change made while the subscription lasts. Restore Defaults calls this again, so an
+			// earlier subscription is removed first; Window_Closed ends it.
+			Settings.Default.SettingChanging -= Default_SettingChanging;
 			Settings.Default.SettingChanging += Default_SettingChanging;
 		}
 		#endregion
@@ -92,8 +94,8 @@ namespace DaldeLor.WPF
 
 				if (string.Compare(settingName, "CPUSpeed", true) == 0)
 				{
-					// Reads the value from PropertyValues, not from e.NewValue.
-					double CPUSpeed = (double)Settings.Default.PropertyValues[settingName].PropertyValue;
+					// SettingChanging is raised before the value is stored, so it is read from e.NewValue.
+					double CPUSpeed = (double)e.NewValue;
 					realtimeSpeedText.Text = Utility.GetRecommendedRealtimeConversionSpeed(CPUSpeed).ToString();
 				}
 			}
@@ -109,6 +111,7 @@ namespace DaldeLor.WPF
 		#region Window_Closed
 		private void Window_Closed(object sender, EventArgs e)
 		{
+			Settings.Default.SettingChanging -= Default_SettingChanging;
 		}
 		#endregion
 		#endregion

@@ -575,7 +575,8 @@ namespace DaldeLor.WPF
 
         /// <summary>
         /// Lossless also checks VBR, but then neither branch matches and the fixed lossless slider
-        /// is kept.
+        /// is kept. As in CBR, the text is rebuilt, since ValueChanged is raised only when the
+        /// restored index differs from the current one.
         /// </summary>
         private void radioButtonVBR_Checked(object sender, RoutedEventArgs e)
         {
@@ -586,11 +587,13 @@ namespace DaldeLor.WPF
                 if ((isChecked = this.RadioStandard.IsChecked) != null && isChecked.Value)
                 {
                     this.SetVbrQualitySlider(applicationSettings.WMASettings.VBRQualityStandard);
+                    this.RefreshQualityInfo();
                     return;
                 }
                 if ((isChecked = this.RadioProfessional.IsChecked) != null && isChecked.Value)
                 {
                     this.SetVbrQualitySlider(applicationSettings.WMASettings.VBRQualityPro);
+                    this.RefreshQualityInfo();
                 }
             }
         }
@@ -805,7 +808,7 @@ namespace DaldeLor.WPF
                             this.ShowBitrateInfo(StringLookup.GetString(333), StringLookup.GetString(34030), StringLookup.GetString(24238));
                             return;
                         case 7:
-                            this.ShowBitrateInfo(StringLookup.GetString(328), StringLookup.GetString(34077), StringLookup.GetString(24238));
+                            this.ShowBitrateInfo(StringLookup.GetString(328), StringLookup.GetString(34030), StringLookup.GetString(24238));
                             return;
                         case 6:
                             this.ShowBitrateInfo(StringLookup.GetString(323), StringLookup.GetString(34030), StringLookup.GetString(24238));

@@ -38,12 +38,12 @@ namespace DaldeLor.WPF
 #region Methods
 		private void OnMediaError(object sender, AxWMPLib._WMPOCXEvents_MediaErrorEvent e)
 		{
-			Utility.LogInfo("Media error: ");
 			try
 			{
 				WMPLib.IWMPMedia2 imediaObject = e.pMediaObject as WMPLib.IWMPMedia2;
 				WMPLib.IWMPErrorItem ierrorItem = imediaObject.Error;
 				string text = ierrorItem.errorCode.ToString("x8") + ": " + ierrorItem.errorDescription;
+				Utility.LogInfo("Media error: " + text);
 				player.Error.clearErrorQueue();
 			}
 			catch (Exception ex)
