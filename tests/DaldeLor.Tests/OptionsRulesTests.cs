@@ -39,7 +39,7 @@ namespace DaldeLor.Tests
         [Fact]
         public void EncoderDescriptionsAreTheOptionsListTagsBothWays()
         {
-            string xaml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "002_DaldeLor", "src", "DaldeLor", "WPF", "Options.xaml");
+            string xaml = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "DaldeLor.WPF", "src", "DaldeLor", "WPF", "Options.xaml");
             XNamespace presentation = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
             var tags = XDocument.Load(xaml).Descendants(presentation + "ListBox")
                 .Single(e => (string)e.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml")) == "encoderList")
