@@ -5,25 +5,25 @@ using System.Security;
 
 namespace App.Core
 {
-	internal static class NativeMethods2
+	internal static class NativeMethods
 	{
 		/// <summary>
 		/// A class with sequential layout, so ClientToScreen receives it by reference and writes
 		/// the converted coordinates back into it.
 		/// </summary>
 		[StructLayout(LayoutKind.Sequential)]
-		public sealed class Point2
+		public sealed class Point
 		{
 			public int X;
 
 			public int Y;
 
-			public Point2()
+			public Point()
 			{
 				this.X = (this.Y = 0);
 			}
 
-			public Point2(int x, int y)
+			public Point(int x, int y)
 			{
 				this.X = x;
 				this.Y = y;
@@ -34,22 +34,22 @@ namespace App.Core
 		/// Fields run Left, Top, Right, Bottom in declaration order, which C# structs keep by
 		/// default.
 		/// </summary>
-		public struct Rect2
+		public struct Rect
 		{
-			public int Left2;
+			public int Left;
 
-			public int Top2;
+			public int Top;
 
-			public int Right2;
+			public int Right;
 
-			public int Bottom2;
+			public int Bottom;
 
-			public Rect2(int left, int top, int right, int bottom)
+			public Rect(int left, int top, int right, int bottom)
 			{
-				this.Left2 = left;
-				this.Top2 = top;
-				this.Right2 = right;
-				this.Bottom2 = bottom;
+				this.Left = left;
+				this.Top = top;
+				this.Right = right;
+				this.Bottom = bottom;
 			}
 		}
 
@@ -60,29 +60,29 @@ namespace App.Core
 			/// Size must hold the structure size before GetMonitorInfo is called: 4 + 16 + 16 + 4 =
 			/// 40 bytes.
 			/// </summary>
-			public int Size = Marshal.SizeOf(typeof(NativeMethods2.MonitorInfo));
+			public int Size = Marshal.SizeOf(typeof(MonitorInfo));
 
-			public NativeMethods2.Rect2 Monitor = default(NativeMethods2.Rect2);
+			public Rect Monitor = default(Rect);
 
-			public NativeMethods2.Rect2 WorkArea = default(NativeMethods2.Rect2);
+			public Rect WorkArea = default(Rect);
 
 			public int Flags;
 		}
 
 		/// <summary>
-		/// The fields are class references, so a default PointGroup holds five nulls.
+		/// The fields are class references, so a default MinMaxInfo holds five nulls.
 		/// </summary>
-		public struct PointGroup
+		public struct MinMaxInfo
 		{
-			public NativeMethods2.Point2 First;
+			public Point Reserved;
 
-			public NativeMethods2.Point2 Second;
+			public Point MaxSize;
 
-			public NativeMethods2.Point2 Third;
+			public Point MaxPosition;
 
-			public NativeMethods2.Point2 Fourth;
+			public Point MinTrackSize;
 
-			public NativeMethods2.Point2 Fifth;
+			public Point MaxTrackSize;
 		}
 
 		/// <summary>
@@ -148,7 +148,7 @@ namespace App.Core
 
 		public const int SwShowNoActivate = 4;
 
-		public const int Value11 = 11;
+		public const int SwForceMinimize = 11;
 
 		public const int SwMinimize = 6;
 
@@ -157,74 +157,74 @@ namespace App.Core
 		/// <summary>
 		/// Same value as SwShowMaximized.
 		/// </summary>
-		public const int SwMaximizeAlt = 3;
+		public const int SwMaximize = 3;
 
-		public const int Value532 = 532;
+		public const int WmSizing = 532;
 
-		public const int Value132 = 132;
+		public const int WmNcHitTest = 132;
 
-		public const int Value36 = 36;
+		public const int WmGetMinMaxInfo = 36;
 
-		public const int Value2 = 2;
+		public const int MonitorDefaultToNearest = 2;
 
 		public const int SwShow = 5;
 
-		public const int Value71 = 71;
+		public const int WmWindowPosChanged = 71;
 
 		/// <summary>
 		/// Posts the show request to the window's thread instead of waiting for it.
 		/// </summary>
 		[DllImport("user32.dll", EntryPoint="ShowWindowAsync")]
-		public static extern int ShowWindowAsync(IntPtr p0, int p1);
+		public static extern int ShowWindowAsync(IntPtr hWnd, int nCmdShow);
 		[DllImport("user32.dll", EntryPoint="MonitorFromWindow")]
-		public static extern IntPtr MonitorFromWindow(IntPtr p0, int p1);
+		public static extern IntPtr MonitorFromWindow(IntPtr hWnd, int flags);
 		[DllImport("user32.dll", EntryPoint="GetMonitorInfo")]
-		public static extern bool GetMonitorInfo(IntPtr p0, NativeMethods2.MonitorInfo p1);
+		public static extern bool GetMonitorInfo(IntPtr hMonitor, MonitorInfo info);
 		[DllImport("user32.dll", EntryPoint="GetSystemMenu")]
-		public static extern IntPtr GetSystemMenu(IntPtr p0, bool p1);
+		public static extern IntPtr GetSystemMenu(IntPtr hWnd, bool revert);
 		[DllImport("user32.dll", EntryPoint="SetMenu")]
-		public static extern bool SetMenu(IntPtr p0, IntPtr p1);
+		public static extern bool SetMenu(IntPtr hWnd, IntPtr hMenu);
 		[DllImport("user32.dll", EntryPoint="GetClientRect", CharSet=CharSet.Auto, SetLastError=true, ExactSpelling=true)]
-		private static extern bool GetClientRect(HandleRef p0, [In][Out] ref NativeMethods2.Rect2 p1);
+		private static extern bool GetClientRect(HandleRef hWnd, [In][Out] ref Rect rect);
 		[DllImport("user32.dll", EntryPoint="ClientToScreen", CharSet=CharSet.Auto, SetLastError=true, ExactSpelling=true), SuppressUnmanagedCodeSecurity, SecurityCritical]
-		private static extern int ClientToScreen(HandleRef p0, [In][Out] NativeMethods2.Point2 p1);
+		private static extern int ClientToScreen(HandleRef hWnd, [In][Out] Point point);
 		/// <summary>
 		/// Results are unsigned 0 to 65535. For 0x00051234, LowWord is 0x1234 and HighWord is 5,
 		/// and a 16-bit -1 reads as 65535.
 		/// </summary>
-		public static int LowWord(IntPtr a)
+		public static int LowWord(IntPtr value)
 		{
-			return (int)(a.ToInt64() & 65535L);
+			return (int)(value.ToInt64() & 65535L);
 		}
 
-		public static int HighWord(IntPtr a)
+		public static int HighWord(IntPtr value)
 		{
 			// Only bits 16 to 31 are kept, so any bits above 31 are dropped.
-			return (int)(a.ToInt64() >> 16 & 65535L);
+			return (int)(value.ToInt64() >> 16 & 65535L);
 		}
 
 		[SecurityCritical]
-		public static object PtrToStructure(IntPtr a, Type b)
+		public static object PtrToStructure(IntPtr ptr, Type structureType)
 		{
-			return Marshal.PtrToStructure(a, b);
+			return Marshal.PtrToStructure(ptr, structureType);
 		}
 
 		[SecurityCritical, SecurityTreatAsSafe]
-		public static void GetClientRectOrThrow(HandleRef a, [In][Out] ref NativeMethods2.Rect2 b)
+		public static void GetClientRectOrThrow(HandleRef hWnd, [In][Out] ref Rect rect)
 		{
 			// SetLastError keeps the error code, which the parameterless Win32Exception reads.
-			if (!NativeMethods2.GetClientRect(a, ref b))
+			if (!GetClientRect(hWnd, ref rect))
 			{
 				throw new System.ComponentModel.Win32Exception();
 			}
 		}
 
 		[SecurityCritical]
-		public static void ClientToScreenOrThrow(HandleRef a, [In][Out] NativeMethods2.Point2 b)
+		public static void ClientToScreenOrThrow(HandleRef hWnd, [In][Out] Point point)
 		{
 			// A zero return means failure. On success the point is converted in place to screen
 			// coordinates.
-			if (NativeMethods2.ClientToScreen(a, b) == 0)
+			if (ClientToScreen(hWnd, point) == 0)
 			{
 				throw new System.ComponentModel.Win32Exception();
 			}
