@@ -15,18 +15,18 @@ internal static class MessageBoxes
 
     public static bool? ShowTimed(string message, double timeout)
     {
-        var mainWindow = UtilityWPF.A();
-        var box = new  MessageBoxWPFCore(StringLookup.GetString(16842), message, MessageBoxButtonsWPF.OK, MessageBoxIconWPF.Information, timeout);
+        var mainWindow = UtilityWPF.GetMainWindow();
+        var box = new MessageBoxWPFCore(StringLookup.GetString(16842), message, MessageBoxButtonsWPF.OK, MessageBoxIconWPF.Information, timeout);
         var result = box.ShowDialog();
         // The follow-up call runs only if the value read before the dialog opened was non-null.
         // That value is not read again after the dialog closes.
         if (mainWindow != null)
         {
-            UtilityWPF.so();
+            UtilityWPF.ActivateMainWindow();
         }
         // A true ShowDialog result wins even if NullResult is also set. False and null from
         // ShowDialog both become false unless the box reports NullResult.
-        if (result != null && (bool) result)
+        if (result == true)
         {
             return true;
         }
@@ -44,14 +44,14 @@ internal static class MessageBoxes
 
     public static bool? ShowWithCaptionTimed(string message, string caption, double timeout)
     {
-        var mainWindow = UtilityWPF.A();
+        var mainWindow = UtilityWPF.GetMainWindow();
         var box = new MessageBoxWPFCore(caption, message, MessageBoxButtonsWPF.OK, MessageBoxIconWPF.Information, timeout);
         var result = box.ShowDialog();
         if (mainWindow != null)
         {
-            UtilityWPF.so();
+            UtilityWPF.ActivateMainWindow();
         }
-        if (result != null && (bool) result)
+        if (result == true)
         {
             return true;
         }
@@ -69,14 +69,14 @@ internal static class MessageBoxes
 
     public static bool? ShowWithButtonsTimed(string message, string caption, MessageBoxButtonsWPF buttons, double timeout)
     {
-        var mainWindow = UtilityWPF.A();
+        var mainWindow = UtilityWPF.GetMainWindow();
         var box = new MessageBoxWPFCore(caption, message, buttons, MessageBoxIconWPF.Information, timeout);
         var result = box.ShowDialog();
         if (mainWindow != null)
         {
-            UtilityWPF.so();
+            UtilityWPF.ActivateMainWindow();
         }
-        if (result != null && (bool) result)
+        if (result == true)
         {
             return true;
         }
@@ -94,15 +94,14 @@ internal static class MessageBoxes
 
     public static bool? ShowWithIconTimed(string message, string caption, MessageBoxButtonsWPF buttons, MessageBoxIconWPF icon, double timeout)
     {
-        var mainWindow = UtilityWPF.A();
+        var mainWindow = UtilityWPF.GetMainWindow();
         var box = new MessageBoxWPFCore(caption, message, buttons, icon, timeout);
         var result = box.ShowDialog();
         if (mainWindow != null)
         {
-            UtilityWPF.so();
+            UtilityWPF.ActivateMainWindow();
         }
-        // This is the same test as in the other overloads, written with HasValue.
-        if (result.HasValue && result.Value)
+        if (result == true)
         {
             return true;
         }

@@ -20,7 +20,7 @@ namespace DaldeLor.WPF
         /// <summary>
         /// The application's main window, null when there is none.
         /// </summary>
-        public static Window A()
+        public static Window GetMainWindow()
         {
             return Application.Current != null ? Application.Current.MainWindow : null;
         }
@@ -28,9 +28,9 @@ namespace DaldeLor.WPF
         /// <summary>
         /// Brings the main window back to the front after a message box.
         /// </summary>
-        public static void so()
+        public static void ActivateMainWindow()
         {
-            Window mainWindow = A();
+            Window mainWindow = GetMainWindow();
             if (mainWindow != null)
                 mainWindow.Activate();
         }
@@ -41,7 +41,7 @@ namespace DaldeLor.WPF
         /// </summary>
         public static Window GetProgressWindow()
         {
-            Window mainWindow = A();
+            Window mainWindow = GetMainWindow();
             return mainWindow != null && mainWindow.IsVisible ? mainWindow : null;
         }
 
