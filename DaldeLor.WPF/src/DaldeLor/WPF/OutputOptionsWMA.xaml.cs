@@ -36,20 +36,20 @@ namespace DaldeLor.WPF
                 // Checked is raised only on a change to true. Clearing first makes the codec
                 // handler run even if this button was already checked, and that handler sets the
                 // mode radios and the slider range.
-                this.RadioProfessional.IsChecked = new bool?(false);
-                this.RadioProfessional.IsChecked = new bool?(true);
+                this.RadioProfessional.IsChecked = false;
+                this.RadioProfessional.IsChecked = true;
             }
             else
             {
                 if (applicationSettings.WMASettings.UseLossless)
                 {
-                    this.RadioLossless.IsChecked = new bool?(false);
-                    this.RadioLossless.IsChecked = new bool?(true);
+                    this.RadioLossless.IsChecked = false;
+                    this.RadioLossless.IsChecked = true;
                 }
                 else
                 {
-                    this.RadioStandard.IsChecked = new bool?(false);
-                    this.RadioStandard.IsChecked = new bool?(true);
+                    this.RadioStandard.IsChecked = false;
+                    this.RadioStandard.IsChecked = true;
                 }
             }
             // Any channel count other than 1 or 2, including 0, shows the same entry (24216) that
@@ -123,8 +123,7 @@ namespace DaldeLor.WPF
             // The cast truncates, and the slider is not set to snap to whole steps, so a position
             // of 2.7 is saved as index 2.
             int value = (int)this.QualitySlider.Value;
-            bool? isChecked;
-            if ((isChecked = this.RadioLossless.IsChecked) != null && isChecked.Value)
+            if (this.RadioLossless.IsChecked == true)
             {
                 // Lossless writes no quality or bitrate, so the values stored earlier for standard
                 // and pro are kept.
@@ -132,9 +131,9 @@ namespace DaldeLor.WPF
             }
             else
             {
-                if ((isChecked = this.RadioStandard.IsChecked) != null && isChecked.Value)
+                if (this.RadioStandard.IsChecked == true)
                 {
-                    if ((isChecked = this.RadioVbr.IsChecked) != null && isChecked.Value)
+                    if (this.RadioVbr.IsChecked == true)
                     {
                         applicationSettings.WMASettings.UseVBRStandard = true;
                         // Standard VBR sets both flags. Standard CBR sets only ForceStandard.
@@ -225,9 +224,9 @@ namespace DaldeLor.WPF
                 }
                 else
                 {
-                    if ((isChecked = this.RadioProfessional.IsChecked) != null && isChecked.Value)
+                    if (this.RadioProfessional.IsChecked == true)
                     {
-                        if ((isChecked = this.RadioVbr.IsChecked) != null && isChecked.Value)
+                        if (this.RadioVbr.IsChecked == true)
                         {
                             applicationSettings.WMASettings.UseVBRPro = true;
                             applicationSettings.WMASettings.UsePro = true;
@@ -383,13 +382,13 @@ namespace DaldeLor.WPF
                 {
                     // Clearing first forces the VBR Checked handler to run even when VBR was
                     // already checked.
-                    this.RadioVbr.IsChecked = new bool?(false);
-                    this.RadioVbr.IsChecked = new bool?(true);
+                    this.RadioVbr.IsChecked = false;
+                    this.RadioVbr.IsChecked = true;
                     this.SetVbrQualitySlider(applicationSettings.WMASettings.VBRQualityStandard);
                     return;
                 }
-                this.RadioCbr.IsChecked = new bool?(false);
-                this.RadioCbr.IsChecked = new bool?(true);
+                this.RadioCbr.IsChecked = false;
+                this.RadioCbr.IsChecked = true;
                 this.SetStandardBitrateSlider(applicationSettings.WMASettings.BitrateStandard);
             }
         }
@@ -403,13 +402,13 @@ namespace DaldeLor.WPF
                 this.QualitySlider.IsEnabled = true;
                 if (applicationSettings.WMASettings.UseVBRPro)
                 {
-                    this.RadioVbr.IsChecked = new bool?(false);
-                    this.RadioVbr.IsChecked = new bool?(true);
+                    this.RadioVbr.IsChecked = false;
+                    this.RadioVbr.IsChecked = true;
                     this.SetVbrQualitySlider(applicationSettings.WMASettings.VBRQualityPro);
                     return;
                 }
-                this.RadioCbr.IsChecked = new bool?(false);
-                this.RadioCbr.IsChecked = new bool?(true);
+                this.RadioCbr.IsChecked = false;
+                this.RadioCbr.IsChecked = true;
                 this.SetProBitrateSlider(applicationSettings.WMASettings.BitratePro);
             }
         }
@@ -422,12 +421,11 @@ namespace DaldeLor.WPF
         {
             if (this.QualitySlider != null)
             {
-                Utility.GetApplicationSettings();
                 // VBR is checked before the slider changes, so any ValueChanged raised below takes
                 // the lossless branch. With lossless checked, radioButtonVBR_Checked matches
                 // neither codec and leaves the slider alone.
-                this.RadioVbr.IsChecked = new bool?(false);
-                this.RadioVbr.IsChecked = new bool?(true);
+                this.RadioVbr.IsChecked = false;
+                this.RadioVbr.IsChecked = true;
                 this.RadioCbr.IsEnabled = false;
                 this.QualitySlider.Minimum = 0.0;
                 this.QualitySlider.Maximum = 1.0;
@@ -583,14 +581,13 @@ namespace DaldeLor.WPF
             if (this.QualitySlider != null)
             {
                 AppSettings applicationSettings = Utility.GetApplicationSettings();
-                bool? isChecked;
-                if ((isChecked = this.RadioStandard.IsChecked) != null && isChecked.Value)
+                if (this.RadioStandard.IsChecked == true)
                 {
                     this.SetVbrQualitySlider(applicationSettings.WMASettings.VBRQualityStandard);
                     this.RefreshQualityInfo();
                     return;
                 }
-                if ((isChecked = this.RadioProfessional.IsChecked) != null && isChecked.Value)
+                if (this.RadioProfessional.IsChecked == true)
                 {
                     this.SetVbrQualitySlider(applicationSettings.WMASettings.VBRQualityPro);
                     this.RefreshQualityInfo();
@@ -607,14 +604,13 @@ namespace DaldeLor.WPF
             if (this.QualitySlider != null)
             {
                 AppSettings applicationSettings = Utility.GetApplicationSettings();
-                bool? isChecked;
-                if ((isChecked = this.RadioStandard.IsChecked) != null && isChecked.Value)
+                if (this.RadioStandard.IsChecked == true)
                 {
                     this.SetStandardBitrateSlider(applicationSettings.WMASettings.BitrateStandard);
                 }
                 else
                 {
-                    if ((isChecked = this.RadioProfessional.IsChecked) != null && isChecked.Value)
+                    if (this.RadioProfessional.IsChecked == true)
                     {
                         this.SetProBitrateSlider(applicationSettings.WMASettings.BitratePro);
                     }
@@ -636,62 +632,61 @@ namespace DaldeLor.WPF
         }
 
         /// <summary>
-        /// With an empty third part, the last line is left out.
+        /// Without channels, the last line is left out.
         /// </summary>
-        private void ShowBitrateInfo(string s, string s2)
+        private void ShowBitrateInfo(string bitrate, string sampleRate)
         {
-            this.ShowBitrateInfo(s, s2, string.Empty);
+            this.ShowBitrateInfo(bitrate, sampleRate, string.Empty);
         }
 
         /// <summary>
         /// Rebuilds the CBR description. The lead-in line (240) is added only while CBR is checked.
         /// </summary>
-        private void ShowBitrateInfo(string s, string s2, string s3)
+        private void ShowBitrateInfo(string bitrate, string sampleRate, string channels)
         {
             if (this.InfoText != null)
             {
                 // Clearing first keeps repeated slider moves from stacking lines.
                 this.InfoText.Inlines.Clear();
-                bool? isChecked;
-                if ((isChecked = this.RadioCbr.IsChecked) != null && isChecked.Value)
+                if (this.RadioCbr.IsChecked == true)
                 {
                     this.InfoText.Inlines.Add(new Run(StringLookup.GetString(240)));
                 }
-                this.InfoText.Inlines.Add(new Bold(new Run(string.Format(StringLookup.GetString(281), s))));
-                if (!string.IsNullOrEmpty(s2))
+                this.InfoText.Inlines.Add(new Bold(new Run(string.Format(StringLookup.GetString(281), bitrate))));
+                if (!string.IsNullOrEmpty(sampleRate))
                 {
-                    this.InfoText.Inlines.Add(new Run(string.Format(StringLookup.GetString(33925), s2)));
+                    this.InfoText.Inlines.Add(new Run(string.Format(StringLookup.GetString(33925), sampleRate)));
                 }
-                if (!string.IsNullOrEmpty(s3))
+                if (!string.IsNullOrEmpty(channels))
                 {
-                    this.InfoText.Inlines.Add(new Run(string.Format(StringLookup.GetString(34000), s3)));
+                    this.InfoText.Inlines.Add(new Run(string.Format(StringLookup.GetString(34000), channels)));
                 }
             }
         }
 
         /// <summary>
-        /// Builds the VBR and lossless description. Every caller passes "" for s2, so the bitrate
+        /// Builds the VBR and lossless description. Every caller passes "" for the bitrate, so its
         /// line is never shown by them.
         /// </summary>
-        private void ShowQualityInfo(string s, string s2, string s3, string s4)
+        private void ShowQualityInfo(string quality, string bitrate, string sampleRate, string channels)
         {
             if (this.InfoText != null)
             {
                 this.InfoText.Inlines.Clear();
                 this.InfoText.Inlines.Add(new Run(StringLookup.GetString(24406)));
-                this.InfoText.Inlines.Add(new Bold(new Run(string.Format(StringLookup.GetString(27708), s))));
-                if (!string.IsNullOrEmpty(s2))
+                this.InfoText.Inlines.Add(new Bold(new Run(string.Format(StringLookup.GetString(27708), quality))));
+                if (!string.IsNullOrEmpty(bitrate))
                 {
                     this.InfoText.Inlines.Add(new Run(StringLookup.GetString(24482)));
-                    this.InfoText.Inlines.Add(new Bold(new Run(string.Format(StringLookup.GetString(281), s2))));
+                    this.InfoText.Inlines.Add(new Bold(new Run(string.Format(StringLookup.GetString(281), bitrate))));
                 }
-                if (!string.IsNullOrEmpty(s3))
+                if (!string.IsNullOrEmpty(sampleRate))
                 {
-                    this.InfoText.Inlines.Add(new Run(string.Format(StringLookup.GetString(33925), s3)));
+                    this.InfoText.Inlines.Add(new Run(string.Format(StringLookup.GetString(33925), sampleRate)));
                 }
-                if (!string.IsNullOrEmpty(s4))
+                if (!string.IsNullOrEmpty(channels))
                 {
-                    this.InfoText.Inlines.Add(new Run(string.Format(StringLookup.GetString(34000), s4)));
+                    this.InfoText.Inlines.Add(new Run(string.Format(StringLookup.GetString(34000), channels)));
                 }
             }
         }
@@ -702,23 +697,20 @@ namespace DaldeLor.WPF
         /// </summary>
         private void sliderQualitySetting_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            bool? isChecked;
-            if ((isChecked = this.RadioVbr.IsChecked) != null && isChecked.Value)
+            if (this.RadioVbr.IsChecked == true)
             {
-                bool? isChecked2;
                 // The lossless text does not depend on the index, because the slider is fixed
                 // there.
-                if ((isChecked2 = this.RadioLossless.IsChecked) != null && isChecked2.Value)
+                if (this.RadioLossless.IsChecked == true)
                 {
                     this.ShowQualityInfo(StringLookup.GetString(34023), "", StringLookup.GetString(34030), StringLookup.GetString(24238));
                     return;
                 }
-                if ((isChecked2 = this.RadioProfessional.IsChecked) != null && isChecked2.Value)
+                if (this.RadioProfessional.IsChecked == true)
                 {
                     // The index is 0..5 as set by SetVbrQualitySlider. The default shows the text
                     // for index 3, matching that method's fallback.
-                    int num = (int)this.QualitySlider.Value;
-                    switch (num)
+                    switch ((int)this.QualitySlider.Value)
                     {
                         case 5:
                             this.ShowQualityInfo(StringLookup.GetString(34047), "", StringLookup.GetString(34030), StringLookup.GetString(24238));
@@ -743,12 +735,11 @@ namespace DaldeLor.WPF
                             return;
                     }
                 }
-                if ((isChecked2 = this.RadioStandard.IsChecked) != null && isChecked2.Value)
+                if (this.RadioStandard.IsChecked == true)
                 {
                     // This uses the same quality text as pro, but indexes 3 and below pass 34077
                     // as the third part instead of 34030.
-                    int num2 = (int)this.QualitySlider.Value;
-                    switch (num2)
+                    switch ((int)this.QualitySlider.Value)
                     {
                         case 5:
                             this.ShowQualityInfo(StringLookup.GetString(34047), "", StringLookup.GetString(34030), StringLookup.GetString(24238));
@@ -776,18 +767,17 @@ namespace DaldeLor.WPF
                 // With neither standard nor pro checked, the text is left as it was.
                 return;
             }
-            if ((isChecked = this.RadioCbr.IsChecked) != null && isChecked.Value)
+            if (this.RadioCbr.IsChecked == true)
             {
                 // Indexes follow SaveSettings: standard 0..13 is 8..320 and pro 0..8 is 32..256.
                 // The first string follows the bitrate, not the index: 352 appears for standard
                 // index 10 and for pro index 6, and both save 160.
-                int num3 = (int)this.QualitySlider.Value;
-                bool? isChecked3;
-                if ((isChecked3 = this.RadioStandard.IsChecked) != null && isChecked3.Value)
+                int index = (int)this.QualitySlider.Value;
+                if (this.RadioStandard.IsChecked == true)
                 {
                     // The default shows the index 10 entry (160), matching the fallback in
                     // SetStandardBitrateSlider.
-                    switch (num3)
+                    switch (index)
                     {
                         case 13:
                             this.ShowBitrateInfo(StringLookup.GetString(380), StringLookup.GetString(34030), StringLookup.GetString(24238));
@@ -837,10 +827,10 @@ namespace DaldeLor.WPF
                             return;
                     }
                 }
-                if ((isChecked3 = this.RadioProfessional.IsChecked) != null && isChecked3.Value)
+                if (this.RadioProfessional.IsChecked == true)
                 {
                     // Pro index 0 shows 308, the same as standard index 3, because both save 32.
-                    switch (num3)
+                    switch (index)
                     {
                         case 8:
                             this.ShowBitrateInfo(StringLookup.GetString(373), StringLookup.GetString(34030), StringLookup.GetString(24238));
