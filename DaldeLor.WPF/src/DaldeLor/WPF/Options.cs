@@ -38,13 +38,13 @@ namespace DaldeLor.WPF
 
 			switch (selectedTab)
 			{
-				case (0):
+				case 0:
 					generalTab.IsSelected = true;
 					break;
-				case (1):
+				case 1:
 					outputTab.IsSelected = true;
 					break;
-				case (2):
+				case 2:
 					advancedTab.IsSelected = true;
 					break;
 			}
@@ -55,7 +55,7 @@ namespace DaldeLor.WPF
 		/// </summary>
 		bool _loaded = false;
 
-		AudioFile _af;
+		AudioFile _audioFile;
 		SelectedFilenameOutputChoices _filenameOutputChoices;
 		public SelectedFilenameOutputChoices selectedFilenameOutputChoices
 		{
@@ -95,8 +95,8 @@ namespace DaldeLor.WPF
 				if (string.Compare(settingName, "CPUSpeed", true) == 0)
 				{
 					// SettingChanging is raised before the value is stored, so it is read from e.NewValue.
-					double CPUSpeed = (double)e.NewValue;
-					realtimeSpeedText.Text = Utility.GetRecommendedRealtimeConversionSpeed(CPUSpeed).ToString();
+					double cpuSpeed = (double)e.NewValue;
+					realtimeSpeedText.Text = Utility.GetRecommendedRealtimeConversionSpeed(cpuSpeed).ToString();
 				}
 			}
 			catch (Exception ex)
@@ -142,7 +142,7 @@ namespace DaldeLor.WPF
 				AppSettings applicationSettings = Utility.GetApplicationSettings();
 				// Needs a selected encoderList item whose Tag holds the encoder description
 				// string.
-				applicationSettings.BassEncoderType = Utility.GetEncoderTypeFromDescriptionString((string)((ListBoxItem)(this.encoderList.SelectedItem)).Tag);
+				applicationSettings.BassEncoderType = Utility.GetEncoderTypeFromDescriptionString((string)((ListBoxItem)this.encoderList.SelectedItem).Tag);
 				UtilityWPF.SaveApplicationSettings(applicationSettings);
 				flacOptions.SaveSettings();
 				lameOptions.SaveSettings();
@@ -160,7 +160,7 @@ namespace DaldeLor.WPF
 
 			UtilityWPF.SetDefaultSettings();
 
-			Utility.LoggingEnabled = DaldeLor.WPF.Properties.Settings.Default.LoggingEnabled;
+			Utility.LoggingEnabled = Settings.Default.LoggingEnabled;
 		}
 		#endregion
 
@@ -174,7 +174,7 @@ namespace DaldeLor.WPF
 		{
 			if (DialogResult == true)
 			{
-				EncoderType encoder = Utility.GetEncoderTypeFromDescriptionString((string)((ListBoxItem)(encoderList.SelectedItem)).Tag);
+				EncoderType encoder = Utility.GetEncoderTypeFromDescriptionString((string)((ListBoxItem)encoderList.SelectedItem).Tag);
 
 				if (encoder == EncoderType.Lame)
 				{
@@ -196,7 +196,7 @@ namespace DaldeLor.WPF
 					{
 						e.Cancel = true;
 						generalTab.IsSelected = true;
-						System.Nullable<bool> result = MessageBoxes.ShowWithIcon(
+						MessageBoxes.ShowWithIcon(
 							"Invalid/No Winamp MP4 encoder/program could be found.",
 							"You must select a valid encoder or select a different output format.",
 							MessageBoxButtonsWPF.OK,
@@ -302,7 +302,7 @@ namespace DaldeLor.WPF
 		#region btnResetSoundcard_Click
 		private void btnResetSoundcard_Click(object sender, RoutedEventArgs e)
 		{
-			string tempResult = AudioDevices.SetSoundDeviceAsDefault(System.Convert.ToString(soundDeviceCombo.SelectedValue));
+			AudioDevices.SetSoundDeviceAsDefault(System.Convert.ToString(soundDeviceCombo.SelectedValue));
 		}
 		#endregion
 		#endregion
@@ -368,12 +368,12 @@ namespace DaldeLor.WPF
 
 			try
 			{
-				string outputFolderAndFilename = _af.GetOutputFilename(outputList, Settings.Default.OutputFolder, separatorBox.Text, Settings.Default.KeepOriginalFilename, Settings.Default.OutputToOriginalFolder);
+				string outputFolderAndFilename = _audioFile.GetOutputFilename(outputList, Settings.Default.OutputFolder, separatorBox.Text, Settings.Default.KeepOriginalFilename, Settings.Default.OutputToOriginalFolder);
 				// Shown first as a placeholder. If the encoder lookup below throws, the preview
 				// keeps ".ext1".
 				this.previewBox.Text = outputFolderAndFilename + ".ext1";
 
-				EncoderType encoder = Utility.GetEncoderTypeFromDescriptionString((string)((ListBoxItem)(this.encoderList.SelectedItem)).Tag);
+				EncoderType encoder = Utility.GetEncoderTypeFromDescriptionString((string)((ListBoxItem)this.encoderList.SelectedItem).Tag);
 				string extension = ".ext1";
 				switch (encoder)
 				{
@@ -439,8 +439,7 @@ namespace DaldeLor.WPF
 			FolderPickerDialog folderPickerDialog = new FolderPickerDialog(Settings.Default.OutputFolder);
 			folderPickerDialog.Owner = this;
 
-			System.Nullable<bool> result = folderPickerDialog.ShowDialog();
-			if (result == true)
+			if (folderPickerDialog.ShowDialog() == true)
 				Settings.Default.OutputFolder = folderPickerDialog.SelectedFolder;
 
 			UpdateOutputPreview();
@@ -487,14 +486,13 @@ namespace DaldeLor.WPF
         #region btnChooseMoveToFolder_Click
         private void btnChooseMoveToFolder_Click(object sender, RoutedEventArgs e)
         {
-			FolderPickerDialog folderPickerDialog = new FolderPickerDialog(DaldeLor.WPF.Properties.Settings.Default.MoveToFolder);
+			FolderPickerDialog folderPickerDialog = new FolderPickerDialog(Settings.Default.MoveToFolder);
 			folderPickerDialog.Owner = this;
 
-			System.Nullable<bool> result = folderPickerDialog.ShowDialog();
-			if (result != true)
+			if (folderPickerDialog.ShowDialog() != true)
 				return;
 
-			DaldeLor.WPF.Properties.Settings.Default.MoveToFolder = folderPickerDialog.SelectedFolder;
+			Settings.Default.MoveToFolder = folderPickerDialog.SelectedFolder;
         }
         #endregion
 
@@ -699,24 +697,24 @@ namespace DaldeLor.WPF
                 }
 
             this.systemInfoBox.Text = Utility.GetSystemInfo();
-            this.realtimeSpeedText.Text = Utility.GetRecommendedRealtimeConversionSpeed(DaldeLor.WPF.Properties.Settings.Default.CPUSpeed).ToString();
+            this.realtimeSpeedText.Text = Utility.GetRecommendedRealtimeConversionSpeed(Settings.Default.CPUSpeed).ToString();
 
-            string filenameOutputSeparatorFromUserSettings = System.Xml.XmlConvert.DecodeName(DaldeLor.WPF.Properties.Settings.Default.FilenameOutputSeparator);
+            string filenameOutputSeparatorFromUserSettings = System.Xml.XmlConvert.DecodeName(Settings.Default.FilenameOutputSeparator);
             // The length is checked after decoding. "_x0020_-_x0020_" decodes to " - ", which has
             // length 3 and is kept. Anything longer is replaced with the default and saved at
             // once.
             if (filenameOutputSeparatorFromUserSettings.Length > 3)//if it's too long
             {
-                DaldeLor.WPF.Properties.Settings.Default.FilenameOutputSeparator = " - ";//set to the default
-                DaldeLor.WPF.Properties.Settings.Default.Save();
+                Settings.Default.FilenameOutputSeparator = " - ";//set to the default
+                Settings.Default.Save();
             }
-            this.separatorBox.Text = System.Xml.XmlConvert.DecodeName(DaldeLor.WPF.Properties.Settings.Default.FilenameOutputSeparator);
+            this.separatorBox.Text = System.Xml.XmlConvert.DecodeName(Settings.Default.FilenameOutputSeparator);
 
-            _af = DaldeLor.Helper.Utility.GetAudioFileForNaming();
+            _audioFile = Utility.GetAudioFileForNaming();
 
             this.selectedFilenameOutputChoices = new SelectedFilenameOutputChoices();
             // FilenameOutput holds the choice names in display order, as written by SaveSettings.
-            foreach (string selection in DaldeLor.WPF.Properties.Settings.Default.FilenameOutput)
+            foreach (string selection in Settings.Default.FilenameOutput)
                 this.selectedFilenameOutputChoices.Add(new FilenameOutputChoices(selection));
 
             #region DataBind
@@ -730,7 +728,7 @@ namespace DaldeLor.WPF
             Binding bindingSoundcard = new Binding();
             bindingSoundcard.Source = AudioDevices.GetAudioDevices(AudioDeviceInfo.Output);
             bindingSoundcard.Mode = BindingMode.OneWay;
-            BindingExpressionBase bindingExpressionBase = this.soundDeviceCombo.SetBinding(ItemsControl.ItemsSourceProperty, bindingSoundcard);
+            this.soundDeviceCombo.SetBinding(ItemsControl.ItemsSourceProperty, bindingSoundcard);
             #endregion
 
             UpdateOutputPreview();
@@ -745,7 +743,7 @@ namespace DaldeLor.WPF
 
             // The header names MVC when the virtual cable reports as installed, and WDM Cable
             // otherwise.
-            this.virtualCableGroup.Header = string.Format("Enable/Disable {0} In DaldeLor", DaldeLor.Helper.DirectXDeviceInformation.IsMuvEnumVirtualCableInstalled() ? "MVC" : "WDM Cable" );
+            this.virtualCableGroup.Header = string.Format("Enable/Disable {0} In DaldeLor", DirectXDeviceInformation.IsMuvEnumVirtualCableInstalled() ? "MVC" : "WDM Cable" );
             //give the OK button keyboard focus
             Keyboard.Focus(this.okButton);
         }
@@ -804,26 +802,26 @@ namespace DaldeLor.WPF
 		#region btnEnableMVC_Click
 		private void btnEnableMVC_Click(object sender, RoutedEventArgs e)
 		{
-			if (!Helper.DirectXDeviceInformation.IsMuvEnumVirtualCableInstalled())
-				global::DaldeLor.Helper.MuvEnumVirtualCable.LoadRepairExecutable();
+			if (!DirectXDeviceInformation.IsMuvEnumVirtualCableInstalled())
+				MuvEnumVirtualCable.LoadRepairExecutable();
 			else
 				MessageBoxes.Show("Orphan Virt Device Files Detected");
 			// Install state is re-queried after the action so the header matches it.
-			this.virtualCableGroup.Header = string.Format("Enable/Disable {0} In DaldeLor", Helper.DirectXDeviceInformation.IsMuvEnumVirtualCableInstalled() ? "MVC" : "WDM Cable" );
+			this.virtualCableGroup.Header = string.Format("Enable/Disable {0} In DaldeLor", DirectXDeviceInformation.IsMuvEnumVirtualCableInstalled() ? "MVC" : "WDM Cable" );
 		}
 		#endregion
 
 		#region btnDisableMVC_Click
 		private void btnDisableMVC_Click(object sender, RoutedEventArgs e)
 		{
-			if (DaldeLor.Helper.DirectXDeviceInformation.IsMuvEnumVirtualCableInstalled())
-				Helper.MuvEnumVirtualCable.LoadDisableExecutable();
+			if (DirectXDeviceInformation.IsMuvEnumVirtualCableInstalled())
+				MuvEnumVirtualCable.LoadDisableExecutable();
 			else
 				MessageBoxes.Show("DaldeLor's driver is not currently installed. Please contact support for assistance.");
 			// Blocks the UI thread for five seconds before re-checking install state for the
 			// header.
 			System.Threading.Thread.Sleep(5000);
-			this.virtualCableGroup.Header = string.Format("Enable/Disable {0} In DaldeLor", Helper.DirectXDeviceInformation.IsMuvEnumVirtualCableInstalled() ? "MVC" : "WDM Cable" );
+			this.virtualCableGroup.Header = string.Format("Enable/Disable {0} In DaldeLor", DirectXDeviceInformation.IsMuvEnumVirtualCableInstalled() ? "MVC" : "WDM Cable" );
 		}
 		#endregion
 
