@@ -75,19 +75,15 @@ namespace DaldeLor.Helper
 
                     // A File element without a Path attribute throws here, and the catch turns the
                     // whole load into an empty list.
-                    var list2 = from d in root.Elements("File")
-                                select d.Attribute("Path").Value;
-
-                    var list = list2.ToList();
+                    var list = (from d in root.Elements("File")
+                                select d.Attribute("Path").Value).ToList();
 
                     // When no top-level File elements exist, an older layout with SongList/songURL
                     // and a Filename attribute is read instead.
                     if (list.Count == 0 && root.Element("SongList") != null)
                     {
-                        var list3 = from d in root.Element("SongList").Elements("songURL")
-                                    select d.Attribute("Filename").Value;
-                                var list4 = list3.ToList();
-                        return list4;
+                        return (from d in root.Element("SongList").Elements("songURL")
+                                select d.Attribute("Filename").Value).ToList();
                     }
                     else
                     {

@@ -7,7 +7,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Interop;
-using DaldeLor.WPF;
 using System.Runtime.InteropServices;
 
 namespace DaldeLor.WPF
@@ -325,7 +324,7 @@ namespace DaldeLor.WPF
             Pos.x = (int)((0 < ptCurrentPos.X) ? ptCurrentPos.X + 0.5 : ptCurrentPos.X - 0.5);
             Pos.y = (0 < ptCurrentPos.Y) ? (int)(ptCurrentPos.Y + 0.5) : (int)(ptCurrentPos.Y - 0.5);
 
-            ((System.Windows.Forms.Control)transparentInputWindow.hostedControl).PointToScreen(new System.Drawing.Point(Pos.x, Pos.y));
+            transparentInputWindow.hostedControl.PointToScreen(new System.Drawing.Point(Pos.x, Pos.y));
 
             // POINT is a class marshaled [In, Out], so ClientToScreen writes the screen
             // coordinates back into Pos.

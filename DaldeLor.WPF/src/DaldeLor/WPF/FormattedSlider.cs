@@ -65,10 +65,7 @@ namespace DaldeLor.WPF
 			{
 				// Value 0.256 with format "{0}%" gives "26%". Midpoints round to even, so 0.125
 				// gives "12%".
-				GetAutoToolTip().Content = string.Format(AutoToolTipFormat, new object[]
-				{
-					Math.Round((double)this.Value * 100.0, 0)
-				});
+				GetAutoToolTip().Content = string.Format(AutoToolTipFormat, Math.Round(this.Value * 100.0, 0));
 			}
 		}
 

@@ -2,8 +2,8 @@ using System.Windows.Controls;
 
 namespace DaldeLor.WPF
 {
-    // The first commit names no option for these six encoders, so their panels hold none and
-    // their SaveSettings store nothing.
+    // These six encoders have no options of their own, so their panels hold none and their
+    // SaveSettings store nothing.
     public sealed partial class OutputOptionsFLAC : UserControl
     {
         public OutputOptionsFLAC()

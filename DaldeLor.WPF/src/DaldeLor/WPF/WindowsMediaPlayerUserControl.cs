@@ -40,9 +40,8 @@ namespace DaldeLor.WPF
 		{
 			try
 			{
-				WMPLib.IWMPMedia2 imediaObject = e.pMediaObject as WMPLib.IWMPMedia2;
-				WMPLib.IWMPErrorItem ierrorItem = imediaObject.Error;
-				string text = ierrorItem.errorCode.ToString("x8") + ": " + ierrorItem.errorDescription;
+				WMPLib.IWMPErrorItem error = (e.pMediaObject as WMPLib.IWMPMedia2).Error;
+				string text = error.errorCode.ToString("x8") + ": " + error.errorDescription;
 				Utility.LogInfo("Media error: " + text);
 				player.Error.clearErrorQueue();
 			}
@@ -54,14 +53,12 @@ namespace DaldeLor.WPF
 
 		private void OnOpenStateChange(object sender, AxWMPLib._WMPOCXEvents_OpenStateChangeEvent e)
 		{
-			WMPLib.WMPOpenState wmpopenState = (WMPLib.WMPOpenState)e.newState;
-			Utility.LogInfo("Open state changed to " + wmpopenState);
+			Utility.LogInfo("Open state changed to " + (WMPLib.WMPOpenState)e.newState);
 		}
 
 		private void OnPlayStateChange(object sender, AxWMPLib._WMPOCXEvents_PlayStateChangeEvent e)
 		{
-			WMPLib.WMPPlayState wmpplayState = (WMPLib.WMPPlayState)e.newState;
-			Utility.LogInfo("Play state changed to " + wmpplayState);
+			Utility.LogInfo("Play state changed to " + (WMPLib.WMPPlayState)e.newState);
 		}
 
 		/// <summary>

@@ -38,11 +38,11 @@ namespace DaldeLor.WPF.Converters
                 switch ((string)parameter)
                 {
                     case "LessThan":
-                        return number < this.Cutoff ? true : false;
+                        return number < this.Cutoff;
                     case "GreaterThan":
-                        return number > this.Cutoff ? true : false;
+                        return number > this.Cutoff;
                     case "Equal":
-                        return number == this.Cutoff ? true : false;
+                        return number == this.Cutoff;
                     default:
                         break;
                 }
